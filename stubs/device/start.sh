@@ -15,17 +15,16 @@ chown fpauser "$root/tmp"
 cp "$here/vars.xml" "$root/etc/fpamodbus/vars.xml"
 rm -rf "$root/tmp/fpamodbus"
 
-running() { [ -f "$1" ] && kill -0 "$(cat "$1")" 2>/dev/null; }
+listening() { (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
 
-if ! running /run/fpa-device-sshd.pid; then
+if ! listening 22; then
     ssh-keygen -A >/dev/null
     mkdir -p /run/sshd
     /usr/sbin/sshd -f "$here/sshd_config"
 fi
-if ! running /run/fpa-device-modbus.pid; then
+if ! listening 502; then
     nohup /usr/bin/python3 "$here/modbus_server.py" "$here/registers.txt" >/dev/null 2>&1 &
-    echo $! > /run/fpa-device-modbus.pid
 fi
 for port in 22 502; do
-    for i in $(seq 50); do (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null && break; sleep 0.2; done
+    for i in $(seq 50); do listening $port && break; sleep 0.2; done
 done

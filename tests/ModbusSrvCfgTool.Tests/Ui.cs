@@ -71,7 +71,7 @@ namespace ModbusSrvCfgTool.Tests
                 for (int i = 0; i < 300; i++)
                 {
                     Thread.Sleep(100);
-                    Form form = OpenForms().FirstOrDefault(f => f.Visible && match(f));
+                    Form form = OpenForms().FirstOrDefault(f => f.Visible && Matches(match, f));
                     if (form != null)
                     {
                         form.BeginInvoke(act, form);
@@ -83,16 +83,29 @@ namespace ModbusSrvCfgTool.Tests
             }) { IsBackground = true }.Start();
         }
 
+        /// <summary>A form read while its thread changes it may throw: that counts as no match.</summary>
+        private static bool Matches(Func<Form, bool> match, Form form)
+        {
+            try { return match(form); }
+            catch (InvalidOperationException) { return false; }
+            catch (ArgumentException) { return false; }
+        }
+
         private static Form[] OpenForms()
         {
             try { return Application.OpenForms.Cast<Form>().ToArray(); }
             catch (InvalidOperationException) { return new Form[0]; }
         }
 
+        private static bool IsBox(Form f)
+        {
+            return f.GetType().Name == "MessageBoxForm";
+        }
+
         /// <summary>Answers the next message box and records its text.</summary>
         public static void AnswerBox(DialogResult answer, List<string> texts)
         {
-            When(f => f.GetType().Name == "MessageBoxForm", f =>
+            When(IsBox, f =>
             {
                 texts.Add(Field<string>(f, "msgbox_text"));
                 f.DialogResult = answer;
@@ -104,12 +117,20 @@ namespace ModbusSrvCfgTool.Tests
         public static void InDialog<T>(MainForm main, string button, Action<T> check) where T : Form
         {
             Exception error = null;
-            When(f => f is T, f =>
+            Action<Form> run = null;
+            run = f =>
             {
+                // A message box open in the dialog's Load runs this in the box's loop: wait for it.
+                if (OpenForms().Any(IsBox))
+                {
+                    When(g => g == f, run);
+                    return;
+                }
                 try { check((T)f); }
                 catch (Exception e) { error = e; }
                 finally { f.Close(); }
-            });
+            };
+            When(f => f is T, run);
             Click(main, button);
             if (error != null)
                 ExceptionDispatchInfo.Capture(error).Throw();
