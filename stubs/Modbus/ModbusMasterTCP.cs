@@ -39,8 +39,6 @@ namespace Modbus
 
         public ushort[] ReadHoldingRegisters(byte unitId, ushort startAddress, ushort count)
         {
-            if (stream == null)
-                throw new SocketException((int)SocketError.NotConnected);
             transactionId++;
             byte[] request = {
                 (byte)(transactionId >> 8), (byte)transactionId, 0, 0, 0, 6, unitId, 3,
