@@ -32,7 +32,7 @@ namespace ModbusSrvCfgTool
                 try
                 {
                     MemoryStream vf = new MemoryStream();
-                    SftpClient client;
+                    SftpClient client = null;
                     try
                     {
                         client = new SftpClient(DeviceAddress, DeviceUser, DevicePassword);
@@ -42,6 +42,7 @@ namespace ModbusSrvCfgTool
                     catch (Exception)
                     {
                         MessageBox.Show("Error on download variable configuration. Connection error");
+                        client?.Dispose();
                         return;
                     }
 
@@ -64,10 +65,12 @@ namespace ModbusSrvCfgTool
                     {
                         MessageBox.Show("Error on download variable configuration!");
                         client.Disconnect();
+                        client.Dispose();
                         return;
                     }
 
                     client.Disconnect();
+                    client.Dispose();
                     // DownloadFile leaves the stream position at the end, so it must be rewound
                     // before XDocument.Load reads it.
                     vf.Seek(0, SeekOrigin.Begin);
@@ -171,8 +174,8 @@ namespace ModbusSrvCfgTool
         {
             if (!((MainForm)Owner).OfflineMode)
             {
-                // The wait panel is never hidden again; the completed handler closes the dialog
-                // instead. In offline mode OK does nothing.
+                // The completed handler closes the dialog once the file is sent, or hides the wait
+                // panel again. In offline mode OK does nothing.
                 pnlWait.Visible = true;
                 BackgroundWorker cfgUploader = new BackgroundWorker();
                 cfgUploader.DoWork += cfgUploader_DoWork;
@@ -185,55 +188,81 @@ namespace ModbusSrvCfgTool
 
         private void cfgUploader_DoWork(object sender, DoWorkEventArgs e)
         {
-            // This runs on the worker thread, while SendVariableConfiguration reads grdVariable
-            // and shows message boxes.
-            SendVariableConfiguration();
+            // This runs on the worker thread; SendVariableConfiguration reads grdVariable and
+            // shows its message boxes on the UI thread, and tells whether the file was sent.
+            e.Result = SendVariableConfiguration();
         }
 
         private void cfgUploader_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // The dialog closes with OK whether the upload succeeded, failed or was cancelled by
-            // an invalid row.
-            DialogResult = System.Windows.Forms.DialogResult.OK;
+            // The dialog closes with OK only when the file was sent. After an invalid row, a
+            // connection error or an exception, the wait panel goes and the grid stays for another
+            // try.
+            if (e.Error == null && (bool)e.Result)
+            {
+                DialogResult = System.Windows.Forms.DialogResult.OK;
+            }
+            else
+            {
+                if (e.Error != null)
+                {
+                    MessageBox.Show("Error on upload variable configuration!\nError Details:\n" + e.Error.Message,
+                        "FPA Variable configuration",
+                        MessageBoxButtons.OK,
+                        MessageBoxIcon.Hand);
+                }
+                pnlWait.Visible = false;
+            }
         }
 
-        private void SendVariableConfiguration()
+        private bool SendVariableConfiguration()
         {
             XDocument vDoc = new XDocument();
 
             vDoc.Add(new XElement("Variables"));
 
             XElement eVar;
+            bool valid = true;
 
-            for (int i = 0; i < grdVariable.Rows.Count; i++)
+            // The grid belongs to the UI thread, so it is read there, at once, and an invalid row
+            // is reported there.
+            Invoke((MethodInvoker)delegate
             {
-                eVar = new XElement("Variable");
-                eVar.Add(new XAttribute("VariableAddress", grdVariable.Rows[i].Cells[0].Value));
+                for (int i = 0; i < grdVariable.Rows.Count; i++)
+                {
+                    eVar = new XElement("Variable");
+                    eVar.Add(new XAttribute("VariableAddress", grdVariable.Rows[i].Cells[0].Value));
 
-                // A row needs both panel address and sub-address. The first row missing either
-                // stops the whole upload, and nothing is sent.
-                if (grdVariable.Rows[i].Cells[1].Value != null && grdVariable.Rows[i].Cells[2].Value != null)
-                {
-                    eVar.Add(new XAttribute("FPAAddress", grdVariable.Rows[i].Cells[1].Value));
-                    eVar.Add(new XAttribute("FPASubAddress", grdVariable.Rows[i].Cells[2].Value));
-                    // A null canControl cell makes this cast throw. Rows created by add, import or
-                    // load always set it.
-                    eVar.Add(new XAttribute("canControl", ((bool)grdVariable.Rows[i].Cells[3].Value) ? 1 : 0));
-                    eVar.Add(new XAttribute("FPADeviceName", string.IsNullOrEmpty(Convert.ToString(grdVariable.Rows[i].Cells[4].Value)) ? "" : grdVariable.Rows[i].Cells[4].Value));
-                    eVar.Add(new XAttribute("FPADeviceDescription", string.IsNullOrEmpty(Convert.ToString(grdVariable.Rows[i].Cells[5].Value)) ? "" : grdVariable.Rows[i].Cells[5].Value));
-                    vDoc.Root.Add(new XElement(eVar));
+                    // A row needs both panel address and sub-address. The first row missing either
+                    // stops the whole upload, and nothing is sent.
+                    if (grdVariable.Rows[i].Cells[1].Value != null && grdVariable.Rows[i].Cells[2].Value != null)
+                    {
+                        eVar.Add(new XAttribute("FPAAddress", grdVariable.Rows[i].Cells[1].Value));
+                        eVar.Add(new XAttribute("FPASubAddress", grdVariable.Rows[i].Cells[2].Value));
+                        // A null canControl cell makes this cast throw. Rows created by add, import or
+                        // load always set it.
+                        eVar.Add(new XAttribute("canControl", ((bool)grdVariable.Rows[i].Cells[3].Value) ? 1 : 0));
+                        eVar.Add(new XAttribute("FPADeviceName", string.IsNullOrEmpty(Convert.ToString(grdVariable.Rows[i].Cells[4].Value)) ? "" : grdVariable.Rows[i].Cells[4].Value));
+                        eVar.Add(new XAttribute("FPADeviceDescription", string.IsNullOrEmpty(Convert.ToString(grdVariable.Rows[i].Cells[5].Value)) ? "" : grdVariable.Rows[i].Cells[5].Value));
+                        vDoc.Root.Add(new XElement(eVar));
+                    }
+                    else
+                    {
+                        MessageBox.Show("Invalid value for address " + grdVariable.Rows[i].Cells[0].Value,
+                            "FPA Variable configuration",
+                            MessageBoxButtons.OK,
+                            MessageBoxIcon.Hand);
+                        valid = false;
+                        return;
+                    }
                 }
-                else
-                {
-                    MessageBox.Show("Invalid value for address " + grdVariable.Rows[i].Cells[0].Value,
-                        "FPA Variable configuration",
-                        MessageBoxButtons.YesNo,
-                        MessageBoxIcon.Hand);
-                    return;
-                }
+            });
+            if (!valid)
+            {
+                return false;
             }
 
-            SftpClient client;
+            SftpClient client = null;
             try
             {
                 client = new SftpClient(DeviceAddress, DeviceUser, DevicePassword);
@@ -242,8 +271,9 @@ namespace ModbusSrvCfgTool
 
             catch (Exception)
             {
-                MessageBox.Show("Error on download variable configuration. Connection error");
-                return;
+                Invoke((MethodInvoker)delegate { MessageBox.Show("Error on download variable configuration. Connection error"); });
+                client?.Dispose();
+                return false;
             }
 
             try
@@ -268,12 +298,15 @@ namespace ModbusSrvCfgTool
 
             catch (Exception)
             {
-                MessageBox.Show("Error on download variable configuration!");
+                Invoke((MethodInvoker)delegate { MessageBox.Show("Error on download variable configuration!"); });
                 client.Disconnect();
-                return;
+                client.Dispose();
+                return false;
             }
 
             client.Disconnect();
+            client.Dispose();
+            return true;
         }
 
 
@@ -400,7 +433,7 @@ namespace ModbusSrvCfgTool
                 {
                     MessageBox.Show("Invalid value for address " + grdVariable.Rows[i].Cells[0].Value,
                         "FPA Variable configuration",
-                        MessageBoxButtons.YesNo,
+                        MessageBoxButtons.OK,
                         MessageBoxIcon.Hand);
                     return;
                 }

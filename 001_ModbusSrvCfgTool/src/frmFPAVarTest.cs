@@ -51,7 +51,7 @@ namespace ModbusSrvCfgTool
             {
                 ListViewItem    lstItem;
                 ListViewItem.ListViewSubItem    subItem;
-                SftpClient      scpClient;
+                SftpClient      scpClient = null;
                 MemoryStream    TmpStream = new MemoryStream();
 
                 try
@@ -62,6 +62,7 @@ namespace ModbusSrvCfgTool
                 catch (Exception ex)
                 {
                     MessageBox.Show("Error on download variable configuration. Connection error");
+                    scpClient?.Dispose();
                     return;
                 }
 
@@ -73,10 +74,12 @@ namespace ModbusSrvCfgTool
                 {
                     MessageBox.Show("Error on download variable configuration!");
                     scpClient.Disconnect();
+                    scpClient.Dispose();
                     return;
                 }
 
                 scpClient.Disconnect();
+                scpClient.Dispose();
                 // The download leaves the stream at its end, so it must be rewound before XML
                 // parsing or the load finds no content.
                 TmpStream.Seek(0, SeekOrigin.Begin);

@@ -158,7 +158,7 @@ namespace ModbusSrvCfgTool.Tests
 
                     File.WriteAllText(xml, "old");
                     Ui.Click(f, "btnAddRow");
-                    Ui.AnswerBox(DialogResult.Yes, boxes);
+                    Ui.AnswerBox(DialogResult.OK, boxes);
                     Ui.Call(f, "SaveXMLFile", xml);
                 });
             Assert.Equal(new[] { "Invalid value for address 5" }, boxes);
@@ -193,17 +193,27 @@ namespace ModbusSrvCfgTool.Tests
         {
             Ui.ResetDevice();
             var boxes = new List<string>();
+            var boxThreads = new List<Thread>();
+            bool stayedOpen = false;
             using (MainForm main = Ui.OpenMain(offline: false))
             {
                 Ui.When(f => f is frmFPAVarConfig, f =>
                 {
                     Ui.Click(f, "btnAddRow");
-                    Ui.AnswerBox(DialogResult.Yes, boxes);
+                    Ui.AnswerBox(DialogResult.OK, boxes, boxThreads);
                     Ui.Click(f, "btnOk");
+                    Ui.When(g => g == f && boxes.Count == 1 && !Ui.Field<Panel>(f, "pnlWait").Visible, g =>
+                    {
+                        stayedOpen = true;
+                        g.Close();
+                    });
                 });
                 Ui.Click(main, "btnVarConfig");
             }
             Assert.Equal(new[] { "Invalid value for address 6" }, boxes);
+            // The box is shown on the dialog's own thread, not on the upload worker.
+            Assert.Equal(new[] { Thread.CurrentThread }, boxThreads);
+            Assert.True(stayedOpen);
             Assert.False(Directory.Exists(Path.Combine(Ui.DeviceRoot, "tmp/fpamodbus")));
 
             using (MainForm main = Ui.OpenMain(offline: true))

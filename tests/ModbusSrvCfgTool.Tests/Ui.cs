@@ -102,12 +102,13 @@ namespace ModbusSrvCfgTool.Tests
             return f.GetType().Name == "MessageBoxForm";
         }
 
-        /// <summary>Answers the next message box and records its text.</summary>
-        public static void AnswerBox(DialogResult answer, List<string> texts)
+        /// <summary>Answers the next message box and records its text and the thread it runs on.</summary>
+        public static void AnswerBox(DialogResult answer, List<string> texts, List<Thread> threads = null)
         {
             When(IsBox, f =>
             {
                 texts.Add(Field<string>(f, "msgbox_text"));
+                threads?.Add(Thread.CurrentThread);
                 f.DialogResult = answer;
             });
         }
