@@ -3,4 +3,4 @@
 set -e
 cd "$(dirname "$0")"
 bash build.sh
-MONO_IOMAP=all exec mono 001_ModbusSrvCfgTool/bin/Debug/net48/ModbusSrvCfgTool.exe
+MONO_IOMAP=all exec mono ModbusSrvCfgTool/bin/Debug/net48/ModbusSrvCfgTool.exe
