@@ -1,16 +1,10 @@
-using ModbusSrvCfgTool;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
 using System.Drawing;
 using System.IO;
-using System.Security;
-using System.Security.Cryptography;
-using System.Net.Security;
-using System.Security.Cryptography.X509Certificates;
 using Renci.SshNet;
 using System.Net.Sockets;
 using Modbus;
@@ -24,7 +18,7 @@ namespace ModbusSrvCfgTool
     /// </summary>
     public class frmFPAVarTest : Form
     {
-        public delegate void WriteOnListDelegate(ListViewItem RowIndex, ushort[] RowInfo);
+        public delegate void WriteOnListDelegate(ListViewItem lstItem, ushort[] RowInfo);
 
         private static ManualResetEvent hStopEvent;
         private static Thread hEventNotifierThread;
@@ -59,7 +53,7 @@ namespace ModbusSrvCfgTool
                     scpClient = new SftpClient(this.DeviceAddress, this.DeviceUser, this.DevicePassword);
                     scpClient.Connect();
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     MessageBox.Show("Error on download variable configuration. Connection error");
                     scpClient?.Dispose();
@@ -70,7 +64,7 @@ namespace ModbusSrvCfgTool
                 {
                     scpClient.DownloadFile("/etc/fpamodbus/vars.xml", TmpStream);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     MessageBox.Show("Error on download variable configuration!");
                     scpClient.Disconnect();
@@ -209,13 +203,12 @@ namespace ModbusSrvCfgTool
                         // wraps to 65535, and text that is not a number raises FormatException,
                         // which ends the polling thread.
                         ushort startAddress = (ushort)(ushort.Parse(mItem.Text) - 1);
-                        ushort[] numArray = this.tcpMaster.ReadHoldingRegisters(1, startAddress, 1);
+                        ushort[] registers = this.tcpMaster.ReadHoldingRegisters(1, startAddress, 1);
                         // The list view may only be touched on the UI thread, so the result is
                         // posted with BeginInvoke and the poll loop does not wait for the redraw.
                         if (this.InvokeRequired)
                         {
-                            WriteOnListDelegate writeOnListDelegate = new WriteOnListDelegate(this.WriteOnList);
-                            this.BeginInvoke(writeOnListDelegate, mItem, numArray);
+                            this.BeginInvoke(new WriteOnListDelegate(this.WriteOnList), mItem, registers);
                         }
                     }
                 }
@@ -227,7 +220,7 @@ namespace ModbusSrvCfgTool
                 // disconnects as well.
                 this.tcpMaster.Disconnect();
             }
-            catch (StopCycleElementException ex){
+            catch (StopCycleElementException){
             }
             catch (Exception ex)
             {
@@ -447,7 +440,7 @@ namespace ModbusSrvCfgTool
             this.AutoScaleDimensions = new SizeF(6f, 13f);
             this.AutoScaleMode = AutoScaleMode.Font;
             this.ClientSize = new Size(759, 440);
-            this.Controls.Add((Control)this.lstElenco);
+            this.Controls.Add(this.lstElenco);
             this.Icon = (Icon)resources.GetObject("$this.Icon");
             this.Name = "frmFPAVarTest";
             this.Text = "Telvato Modbus Converter Configuration Tools - Test";
