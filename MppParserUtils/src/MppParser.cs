@@ -30,16 +30,16 @@ namespace MppParserUtils
 						skipFirstLine++;	
 						if (skipFirstLine > 1) {
 							try {
-								string[] separator = line.Split('\t');	
+								string[] fields = line.Split('\t');	
 								
 								mppParsedInfo = new MppParsedInfo();
-								mppParsedInfo.Address = int.Parse(separator[0]);
-								mppParsedInfo.SubAddress = int.Parse(separator[1]);
-								mppParsedInfo.ObjectName = separator[5];
-								if (separator.Length < 11)
-									mppParsedInfo.Description = separator[5];
+								mppParsedInfo.Address = int.Parse(fields[0]);
+								mppParsedInfo.SubAddress = int.Parse(fields[1]);
+								mppParsedInfo.ObjectName = fields[5];
+								if (fields.Length < 11)
+									mppParsedInfo.Description = fields[5];
 								else					
-									mppParsedInfo.Description = separator[10] == String.Empty ? separator[5] : separator[10];
+									mppParsedInfo.Description = fields[10] == String.Empty ? fields[5] : fields[10];
 								mppList.Add(mppParsedInfo);
 							} catch (Exception) {
 								continue;
